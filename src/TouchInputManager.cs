@@ -80,8 +80,7 @@ public class TouchInputManager : MonoBehaviour
             }
             else if (Input.GetTouch(0).phase == UnityEngine.TouchPhase.Ended)
             {
-                // Release fires only once a drag has begun. A touch that leaves via Canceled keeps
-                // isDragging set, so the next touch's release fires even without a drag.
+                // Release fires only once a drag has begun.
                 if (isDragging)
                 {
                     isDragging = false;
@@ -90,6 +89,11 @@ public class TouchInputManager : MonoBehaviour
                         OnSingleTouchDragRelease();
                     }
                 }
+            }
+            else if (Input.GetTouch(0).phase == UnityEngine.TouchPhase.Canceled)
+            {
+                // A cancelled touch raises no release and leaves no drag behind for the next touch.
+                isDragging = false;
             }
         }
         //Pinch and zoom are detected from same list of touches

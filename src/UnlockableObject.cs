@@ -278,8 +278,8 @@ public class UnlockableObject : MonoBehaviour
 
         TimeSpan timespan = timeStampUnlock.GetTimeSpanLeft(timeString);
 
-        // Hours and days are dropped. A wait of 1h 2m 5s reads as 125 seconds.
-        int seconds = (timespan.Minutes * 60) + timespan.Seconds;
+        // The whole wait counts: 1h 2m 5s reads as 3725 seconds.
+        int seconds = (int)timespan.TotalSeconds;
 
         return seconds;
     }
@@ -293,8 +293,8 @@ public class UnlockableObject : MonoBehaviour
 
         TimeSpan timespan = timeStampUnlock.GetTimeSpanLeft(timeString);
 
-        // Shows minutes:seconds only, so waits of an hour or more display wrongly.
-        string timeFormat = string.Format("{0:0}:{1:00}", timespan.Minutes, timespan.Seconds);
+        // Shows all the minutes and the seconds: 1h 2m 5s shows as 62:05.
+        string timeFormat = string.Format("{0:0}:{1:00}", (int)timespan.TotalMinutes, timespan.Seconds);
 
         timeCountdownText.text = timeFormat;
     }
