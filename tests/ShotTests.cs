@@ -278,4 +278,25 @@ public class ShotTests
         Assert.Equal((3, 3f), (PlayerPrefs.GetInt("Coins"), game.currentGold));
         Assert.Equal("hit", markers[0].sprite.name);
     }
+
+    [Fact]
+    public void ArrowStopsAtOnceOnASolidTargetAndMissesOnceOutOfView()
+    {
+        Round(5);
+        Bow().Set("arrowToShoot", Arrow());
+        ArcheryTarget(true);
+        Scene.Load();
+
+        Scene.Swipe(new Vector2(0, -3), new Vector2(0, -4));
+        Scene.Frames(15, 1 / 32f);
+        Assert.Equal(new Vector2(0, 1.125f), (Vector2)Object.FindObjectOfType<ArrowManager>().transform.position);
+        Assert.Equal("20", pointText.text);
+        Assert.Equal(0, PlayerPrefs.GetInt("Coins"));
+
+        Scene.Seconds(1);
+        Scene.Swipe(new Vector2(0, -3), new Vector2(1, -4));
+        Scene.Seconds(0.75f);
+        Assert.Equal("miss", markers[1].sprite.name);
+        Assert.Null(Object.FindObjectOfType<ArrowManager>());
+    }
 }
