@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
@@ -73,7 +74,24 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions
+        {
+            TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { SerializedFieldsOnly } }
+        };
+
+        /// <summary>Public and [SerializeField] fields are written and read, as Unity's serializer does; properties are not.</summary>
+        static void SerializedFieldsOnly(JsonTypeInfo info)
+        {
+            if (info.Kind != JsonTypeInfoKind.Object) return;
+            info.Properties.Clear();
+            foreach (var f in Host.Serialized(info.Type))
+            {
+                var property = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
+                property.Get = f.GetValue;
+                property.Set = f.SetValue;
+                info.Properties.Add(property);
+            }
+        }
 
         public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);

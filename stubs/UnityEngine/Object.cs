@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object =>
             Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object
