@@ -89,7 +89,7 @@ public class HelperTests
         Scene.Load();
 
         loader.LoadTargetScene();
-        Assert.Equal("", SceneManager.GetActiveScene().name ?? "");
+        Assert.Null(SceneManager.GetActiveScene().name);
         loader.LoadScene("Menu");
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         loader.SetTargetScene("RingToss");

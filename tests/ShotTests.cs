@@ -12,7 +12,7 @@ public class ShotTests
     int hits, misses, shots;
 
     /// <summary>A shot mini-game: the round with its markers and end screens, and a target of 10 points and 5 coins at (0, 2).</summary>
-    void Round(int numberOfShots)
+    void Round(int numberOfShots, float targetX = 0)
     {
         Scene.New();
         Scene.Add<TouchInputManager>("Input");
@@ -37,7 +37,7 @@ public class ShotTests
             .Set("PlanetScoreCanvasObject", planetPanel).Set("ArcadeScoreCanvasObject", arcadePanel)
             .Set("onShotHitUnityEvent", Scene.Event(() => hits++)).Set("onShotMissedUnityEvent", Scene.Event(() => misses++));
         targets = Scene.Obj("Targets");
-        Target("Target", 0, 2);
+        Target("Target", targetX, 2);
     }
 
     Target Target(string name, float x, float y)
@@ -94,14 +94,12 @@ public class ShotTests
     [Fact]
     public void RingStoppingNearATargetRicochetsAway()
     {
-        Round(5);
-        Target("Target", 0.35f, 2);
+        Round(5, 0.35f);
         var ring = Ring();
         string ricochets = "";
         ring.GetComponent<RingManager>().Set("OnLeftRicochetUnityEvent", Scene.Event(() => ricochets += "L"))
             .Set("OnRightRicochetUnityEvent", Scene.Event(() => ricochets += "R"));
         var shooter = Shooter(ring);
-        Object.Destroy(targets.transform.Find("Target").gameObject);
         Scene.Load();
 
         Scene.Swipe(new Vector2(0, -4), new Vector2(0, -2));
@@ -121,7 +119,9 @@ public class ShotTests
     {
         Round(2);
         int exits = 0, secondShot = 0;
-        game.Set("onGameExit", Scene.Event(() => exits++))
+        var target = targets.transform.Find("Target");
+        game.Set("targetsToScale", new[] { target.gameObject.AddComponent<ScaleToTargetScale>() })
+            .Set("onEnable", Scene.Event(game.RevertTargetScales)).Set("onGameExit", Scene.Event(() => exits++))
             .Set("shotEvents", new[] { new ShotNumberEvent { ShotNumber = 2, ShotUnityEvent = Scene.Event(() => secondShot++) } });
         Shooter();
         Scene.Load();
@@ -129,6 +129,7 @@ public class ShotTests
         Scene.Swipe(new Vector2(0, -4), new Vector2(0, -2));
         Scene.Seconds(3);
         Assert.InRange(pointSlider.value, 0.1f, 0.2f);
+        Assert.Equal(0.8f, target.localScale.x, 1);
         Assert.False(arcadePanel.activeSelf);
         Scene.Swipe(new Vector2(0, -4), new Vector2(2, -4));
         Scene.Seconds(5);
@@ -142,6 +143,8 @@ public class ShotTests
         game.gameObject.SetActive(false);
         game.gameObject.SetActive(true);
         Assert.Equal(("0", 0f, "start"), (pointText.text, pointSlider.value, markers[1].sprite.name));
+        Scene.Seconds(2);
+        Assert.Equal(1, target.localScale.x, 1);
     }
 
     [Fact]

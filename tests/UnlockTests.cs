@@ -70,10 +70,12 @@ public class UnlockTests
         Assert.StartsWith("62:0", fox.transform.Find("Time").GetComponent<Text>().text);
         Assert.InRange(icons.GetComponentInChildren<ImageFill>().buildIconImage.fillAmount, 0, 0.01f);
 
+        var foxTime = fox.transform.Find("Time").GetComponent<Text>();
+        foxTime.text = "";
         Reenable(owl);
         Reenable(fox);
         Assert.Equal("Owl unlocked;Owl unlocked;", seen);
-        Assert.StartsWith("62:0", fox.transform.Find("Time").GetComponent<Text>().text);
+        Assert.StartsWith("62:0", foxTime.text);
     }
 
     [Fact]
