@@ -11,8 +11,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public int sortingOrder;
-
-        internal bool Visible => Camera.main is Camera c && c && c.Sees(transform.position);
     }
 
     public class Animator : Behaviour
