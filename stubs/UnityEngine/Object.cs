@@ -144,6 +144,11 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
+            if (!gameObject.activeInHierarchy)
+            {
+                Console.Error.WriteLine("Coroutine not started: the game object '" + name + "' is inactive.");
+                return null;
+            }
             var co = new Coroutine { owner = this, routine = routine };
             Host.coroutines.Add(co);
             Host.Advance(co);

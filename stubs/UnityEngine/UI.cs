@@ -21,7 +21,11 @@ namespace UnityEngine.Events
             foreach (var call in calls.ToArray()) call();
         }
 
-        internal UnityEvent Copy() => new UnityEvent { calls = calls.ToList() };
+        /// <summary>A copy whose calls on a mapped object go to its counterpart, as a wired call in a copied prefab does.</summary>
+        internal UnityEvent Copy(Func<object, object> map) => new UnityEvent
+        {
+            calls = calls.Select(c => c.Target == null ? c : (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), map(c.Target), c.Method)).ToList()
+        };
     }
 }
 
