@@ -74,10 +74,16 @@ public class ShopTests
         var info = Panel<BiomeToolInfoCanvas>("ToolInfo", "NameText", "CoinRewardText", "WaitRateText");
         var tool = ScriptableObject.CreateInstance<Tool>();
         (tool.ToolName, tool.Sprite, tool.CoinRewardPercentage, tool.LoadingRate, tool.Cost) = ("Rake", Scene.Art("rake"), 12.5f, 0.75f, 400);
-        var rake = Scene.Obj("Rake");
-        rake.AddComponent<SetBiomeTool>().biomeTool = tool;
+        var games = Scene.Add<MiniGameManager>("MiniGames");
+        var biome = Scene.Obj("Biome");
+        biome.AddComponent<BiomeToolManager>();
+        var waitRate = Scene.Add<Button>("WaitRate", biome);
+        waitRate.onClick.AddListener(waitRate.gameObject.AddComponent<ApplyToolWaitTimeMultiplier>().ApplyLoadRate);
+        var rake = Scene.Obj("Rake", biome);
+        var setTool = rake.AddComponent<SetBiomeTool>();
+        setTool.biomeTool = tool;
         var buy = Scene.Add<Button>("BuyRake", rake);
-        buy.gameObject.AddComponent<ShopItem>().cost = 400;
+        buy.gameObject.AddComponent<ShopItem>().Set("onPurchaseUnityEvent", Scene.Event(setTool.SetTool)).cost = 400;
         buy.gameObject.AddComponent<SetToolShopCanvasInfo>();
         var about = Scene.Add<Button>("AboutRake", rake);
         about.gameObject.AddComponent<SetBiomeTool>().biomeTool = tool;
@@ -95,6 +101,8 @@ public class ShopTests
             (shop.NameText.text, shop.Image.sprite.name, shop.CoinRewardText.text, shop.WaitRateText.text, shop.CostValueText.text));
         shop.BuyButton.onClick.Invoke();
         Assert.Equal(100, PlayerPrefs.GetInt("Coins"));
+        waitRate.onClick.Invoke();
+        Assert.Equal(0.75f, games.LoadRate);
     }
 
     [Fact]
