@@ -77,7 +77,8 @@ public class BowManager : MonoBehaviour
     private void CheckIfRectContainsPoint()
     {
         // A zero radius tests only the exact touch point; a drag must start on the arrow collider
-        // to aim.
+        // to aim, so each touch start decides afresh.
+        movementEnabled = false;
         Collider2D[] colliders = Physics2D.OverlapCircleAll(TouchInputManager.CurrentTouchPositionWorldSpace, 0f);
         foreach (Collider2D coll in colliders)
         {

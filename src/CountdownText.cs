@@ -33,8 +33,8 @@ public class CountdownText : MonoBehaviour
         // Enabling resets and shows the start time, then waits for StartCountdown before ticking.
         canCountdown = false;
         currentTime = startTime;
-        // Shows minutes and padded seconds: a start time of 125 gives 2:05.
-        string formattedTime = string.Format("{0:0}:{1:00}", (int)(currentTime / 60), (currentTime % 60));
+        // Shows minutes and padded whole seconds: a start time of 125 gives 2:05, 59.6 gives 0:59.
+        string formattedTime = string.Format("{0:0}:{1:00}", (int)(currentTime / 60), (int)(currentTime % 60));
         timeText.text = formattedTime;
     }
 
@@ -53,7 +53,7 @@ public class CountdownText : MonoBehaviour
             onTimeEnd.Invoke();
         }
 
-        string formattedTime = string.Format("{0:0}:{1:00}", (int)(currentTime / 60), (currentTime % 60));
+        string formattedTime = string.Format("{0:0}:{1:00}", (int)(currentTime / 60), (int)(currentTime % 60));
         timeText.text = formattedTime;
     }
 

@@ -68,6 +68,11 @@ public class RadialContainer : MonoBehaviour
 
 
     private void OnEnable() {
+        // Swipes are subscribed on every enable, as OnDisable removes them.
+        if(rotatesWithInputSwipe) {
+            TouchInputManager.OnSingleTouchDragRelease += Rotate;
+        }
+
         // Layout runs once; later enables keep the current positions and rotation.
         if(hasCreated)
             return;
@@ -89,10 +94,6 @@ public class RadialContainer : MonoBehaviour
         currentFocusedNode.InvokeOnBecameFocused();
 
         transform.right = directionToFaceAfterPopulating;
-
-        if(rotatesWithInputSwipe) {
-            TouchInputManager.OnSingleTouchDragRelease += Rotate;
-        }
 
         hasCreated = true;
     }

@@ -56,6 +56,13 @@ public class CarouselTests
         Assert.Equal((false, true), (kalu.gameObject.activeSelf, bora.gameObject.activeSelf));
         ring.EnableAllTransforms();
         Assert.True(kalu.gameObject.activeSelf);
+
+        // Hidden and shown again, the ring still turns with a swipe.
+        ring.gameObject.SetActive(false);
+        ring.gameObject.SetActive(true);
+        Scene.Swipe(new Vector2(-1, -2), new Vector2(1, -2));
+        Scene.Seconds(8);
+        Assert.Equal("Cera", focused);
     }
 
     [Fact]

@@ -263,7 +263,9 @@ public class ShotTests
         ArcheryTarget();
         Scene.Load();
 
-        // Grabbing beside the arrow aims nothing.
+        // A tap on the arrow, then a drag beside it, aims nothing.
+        Scene.Touch(TouchPhase.Began, Scene.Px(0, -3));
+        Scene.Touch(TouchPhase.Ended, Scene.Px(0, -3));
         Scene.Swipe(new Vector2(1, -3), new Vector2(1, -4));
         Assert.Equal(0, shots);
 
