@@ -7,7 +7,6 @@ public class CleanUpTests
     TrackObjectsDestroyed round;
     Text countdown;
     GameObject cleaner;
-    float finished = -1;
 
     /// <summary>A round with two bits of debris on layer 9, 0.3 apart, a countdown and a cleaner that follows the finger.</summary>
     void Build(float startTime)
@@ -35,20 +34,35 @@ public class CleanUpTests
             countdown.GetComponent<CountdownText>().StartCountdown();
             destroyer.EnableDestroyAfterTime(0.25f);
         }));
-        round.OnRoundFinish += percentage =>
-        {
-            finished = percentage;
-            round.gameObject.SetActive(false);
-        };
+        // The forest's cleanse button sets its tool's wait rate (0.5) and plays the round for the forest.
+        var games = Scene.Add<MiniGameManager>("MiniGames").Set("cleanUpMiniGame", round);
+        var tool = ScriptableObject.CreateInstance<Tool>();
+        tool.LoadingRate = 0.5f;
+        var biome = Scene.Obj("Biome");
+        biome.AddComponent<BiomeToolManager>().currentToolInfo = tool;
+        var cleanse = Scene.Add<Button>("Cleanse", biome);
+        var forest = Scene.Obj("Forest", biome);
+        forest.AddComponent<TimeStampUnlock>();
+        var unlockable = forest.AddComponent<UnlockableObject>().Set("isTimeStampUnlocked", true)
+            .Set("availableForUnlockAtStart", false).Set("unlockButton", cleanse);
+        cleanse.onClick.AddListener(cleanse.gameObject.AddComponent<ApplyToolWaitTimeMultiplier>().ApplyLoadRate);
+        cleanse.onClick.AddListener(() => games.MakeAvailableAfterCleanUpRound(unlockable));
         Scene.Load();
+        cleanse.onClick.Invoke();
+    }
+
+    static void AssertForestWaits()
+    {
+        Assert.Equal("WaitingToBeMadeAvailable", PlayerPrefs.GetString("ForestState"));
+        Assert.InRange(PlayerPrefs.GetFloat("ForestWaitTime"), 29, 30);
     }
 
     [Fact]
     public void CleanerSweepsAllDebrisInTime()
     {
-        Build(65);
+        Build(59.6f);
         Assert.NotNull(GameObject.Find("Debris(Clone)"));
-        Assert.Equal("1:05", countdown.text);
+        Assert.Equal("0:59", countdown.text);
 
         Scene.Touch(TouchPhase.Began, Scene.Px(0.1f, 0));
         Assert.True(cleaner.activeSelf);
@@ -58,25 +72,30 @@ public class CleanUpTests
         Scene.Seconds(0.5f);
 
         Assert.Null(GameObject.Find("Bit"));
-        Assert.Equal(100, finished);
         Assert.Equal(1, PlayerPrefs.GetInt("Swift Sweeper"));
+        AssertForestWaits();
+        round.gameObject.SetActive(false);
+        Scene.Frames(1);
         Assert.Null(GameObject.Find("Debris(Clone)"));
     }
 
     [Fact]
     public void TimeUpReportsTheShareCleaned()
     {
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
         Build(2);
         Scene.Seconds(1);
         Assert.Equal("0:02", countdown.text);
 
         Scene.Touch(TouchPhase.Began, Scene.Px(-0.45f, 0));
         Scene.Seconds(1);
-        Assert.Equal("0:01", countdown.text);
-        Assert.Equal(-1, finished);
+        Assert.False(PlayerPrefs.HasKey("ForestState"));
         Scene.Seconds(1);
 
-        Assert.Equal(50, finished);
+        Assert.Equal("0:00", countdown.text);
+        Assert.Contains("PERCENTAGE CLEANED: 50", log.ToString());
+        AssertForestWaits();
         Assert.Equal(0, PlayerPrefs.GetInt("Swift Sweeper"));
     }
 }

@@ -159,12 +159,21 @@ public class ShotTests
         info.Name = "Fox";
         info.Sprite = Scene.Art("fox");
         Scene.Obj("Info", card.gameObject, false).AddComponent<SetShopItemInfo>().shopItemInfo = info;
+        // The species' button sets its wait rate (2), names the round and plays it for the species.
+        var button = card.gameObject.AddComponent<Button>();
+        card.gameObject.AddComponent<ApplySpeciesWaitTimeMultiplier>();
+        var fox = Scene.Obj("Fox");
+        fox.AddComponent<TimeStampUnlock>();
+        var species = fox.AddComponent<UnlockableObject>().Set("isTimeStampUnlocked", true).Set("unlockButton", button)
+            .Set("timeCountdownText", Scene.Add<Text>("Time", fox));
+        button.onClick.AddListener(card.SetCanvasInfo);
+        button.onClick.AddListener(() => MiniGameManager.Instance.UnlockAfterShotRound(species));
         Scene.Load();
         Assert.Equal("Fox", card.transform.Find("NameText").GetComponent<Text>().text);
 
         for (int round = 0; round < 2; round++)
         {
-            card.SetCanvasInfo();
+            button.onClick.Invoke();
             Scene.Swipe(new Vector2(0, -4), new Vector2(0, -2));
             Scene.Seconds(4);
             game.gameObject.SetActive(false);
@@ -178,6 +187,8 @@ public class ShotTests
         Assert.NotNull(GameObject.Find("AfterGamePromptCanvas(Clone)"));
         Assert.NotNull(GameObject.Find("TrainingStampPromptCanvas(Clone)"));
         Assert.Equal(1, PlayerPrefs.GetInt("Galactic Restoration Team Badge"));
+        Assert.Equal(("WaitingToBeUnlocked", 120f, false), (PlayerPrefs.GetString("FoxState"), PlayerPrefs.GetFloat("FoxWaitTime"), button.interactable));
+        Assert.Matches("^(1:59|2:00)$", fox.transform.Find("Time").GetComponent<Text>().text);
     }
 
     /// <summary>A bow at (0, -3) facing up, its arrow to pull with a collider to grab.</summary>
