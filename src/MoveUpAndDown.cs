@@ -18,8 +18,9 @@ public class MoveUpAndDown : MonoBehaviour {
     }
 
     private void Update() {
-        // This adds the sine term to the position each frame instead of setting it from a base
-        // height. The motion therefore depends on frame rate, and drift can build up.
-        transform.position += Vector3.up * distanceMagnitude * Mathf.Sin(Time.time * moveSpeed);
+        // Adds this frame's change of the sine, so the object bobs by distanceMagnitude about its
+        // start height whatever the frame rate.
+        transform.position += Vector3.up * distanceMagnitude *
+            (Mathf.Sin(Time.time * moveSpeed) - Mathf.Sin((Time.time - Time.deltaTime) * moveSpeed));
     }
 }

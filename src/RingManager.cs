@@ -54,6 +54,7 @@ public class RingManager : MonoBehaviour
     private Target targetHit;
 
     private bool hasHitTarget = false;
+    private bool isExpiring = false;
 
     /// <summary>
     /// Each call starts its own stop timer, so a ricochet runs a second stop-and-detect cycle.
@@ -115,15 +116,17 @@ public class RingManager : MonoBehaviour
     {
         gameManager = FindObjectOfType<LimitedShotGameManager>();
         hasHitTarget = false;
+        isExpiring = false;
     }
 
     // Update is called once per frame
     void Update()
     {
-        // This starts a new expiry coroutine every frame while the ring sits still and unhit. Each
-        // one scales targets and marks a shot after 1s.
-        if (rigidB.velocity == Vector2.zero && !hasHitTarget)
+        // A ring that sits still and unhit starts one expiry, which scales targets and marks the
+        // shot after 1s.
+        if (rigidB.velocity == Vector2.zero && !hasHitTarget && !isExpiring)
         {
+            isExpiring = true;
             StartCoroutine(DestroyAfterTime(1));
         }
     }

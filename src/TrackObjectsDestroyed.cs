@@ -11,6 +11,7 @@ public class TrackObjectsDestroyed : MonoBehaviour {
 
     private float currentNumberDestroyed;
     private GameObject currentObjects;
+    private bool hasReportedAllDestroyed;
 
     [SerializeField] private float maxObjects = 60;
 
@@ -20,6 +21,7 @@ public class TrackObjectsDestroyed : MonoBehaviour {
 
     private void OnEnable() {
         currentNumberDestroyed = 0;
+        hasReportedAllDestroyed = false;
 
         // A fresh copy is spawned each time the object is enabled and destroyed on disable, so
         // every round starts full.
@@ -32,10 +34,10 @@ public class TrackObjectsDestroyed : MonoBehaviour {
 
     private void Update() {
         // The counts are floats, so this check needs an exact match with maxObjects.
-        // OnRoundFinish(100) fires on every frame while the count stays at max and a listener is
-        // attached.
-        if (currentNumberDestroyed == maxObjects) {
+        // OnRoundFinish(100) fires once a round, on the first frame at max with a listener attached.
+        if (currentNumberDestroyed == maxObjects && !hasReportedAllDestroyed) {
             if (OnRoundFinish != null) {
+                hasReportedAllDestroyed = true;
                 // The achievement is given only if at least one second is left on the child
                 // CountdownText.
                 if (this.GetComponentInChildren<CountdownText>().currentTime >= 1) {

@@ -227,6 +227,8 @@ public class UnlockableObject : MonoBehaviour
         IsAvailable = true;
         PlayerPrefs.SetString(Identifier + "Available", "true");
         PlayerPrefs.SetString(Identifier + "State", "Locked");
+        // Emptied, so Update does not make the node available again on every frame.
+        PlayerPrefs.SetString(Identifier + "AvailableTime", string.Empty);
         print("setting " + Identifier + " to Locked");
 
         if (currentFillImage) {
@@ -261,7 +263,8 @@ public class UnlockableObject : MonoBehaviour
             }
 
             // The availability branch also runs for the "Locked" state. With an empty
-            // AvailableTime, CheckIfTimeStampHasPassed returns false, so nothing happens.
+            // AvailableTime, as MakeAvailableForUnlock leaves it, CheckIfTimeStampHasPassed
+            // returns false, so nothing happens.
             if (PlayerPrefs.GetString(Identifier + "State", "Locked") == "WaitingToBeUnlocked" && timeStampUnlock.CheckIfTimeStampHasPassed(PlayerPrefs.GetString(Identifier + "UnlockTime", string.Empty))) {
                 UnlockObject();
             }

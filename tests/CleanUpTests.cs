@@ -61,6 +61,7 @@ public class CleanUpTests
     public void CleanerSweepsAllDebrisInTime()
     {
         Build(59.6f);
+        round.OnRoundFinish += percentage => { };
         Assert.NotNull(GameObject.Find("Debris(Clone)"));
         Assert.Equal("0:59", countdown.text);
 

@@ -30,6 +30,7 @@ public class MotionTests
             Scene.Frames(1);
             farthest = System.Math.Max(farthest, wanderer.transform.position.magnitude);
             Assert.Equal(1, System.Math.Abs(wanderer.transform.localScale.x));
+            Assert.InRange(bob.transform.position.y, -0.2f, 0.2f);
         }
         Assert.InRange(farthest, 0.01f, 0.7f);
     }

@@ -86,7 +86,8 @@ public class ShotTests
         // Sideways, nothing near where it stops: a miss a second later.
         Scene.Seconds(1);
         Scene.Swipe(new Vector2(0, -4), new Vector2(2, -4));
-        Scene.Seconds(2);
+        Scene.Seconds(1.5f);
+        Scene.Frames(1, 1);
         Assert.Equal("miss", markers[1].sprite.name);
         Assert.Equal((1, 1), (hits, misses));
     }

@@ -93,7 +93,7 @@ public class UnlockTests
 
         forest.SetAvailableTimeStamp(DateTime.Now);
         Assert.NotNull(icons.GetComponentInChildren<ImageFill>());
-        Scene.Frames(1);
+        Scene.Frames(2);
         Assert.Equal((true, 1), (forest.IsAvailable, available));
         Assert.Null(icons.GetComponentInChildren<ImageFill>());
 
