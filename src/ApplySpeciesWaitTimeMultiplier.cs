@@ -9,9 +9,13 @@ public class ApplySpeciesWaitTimeMultiplier : MonoBehaviour
     private float defaultLoadRate = 2.0f;
     private void OnEnable()
     {
-        // Adds a listener on each enable without removing it, so re-enabling stacks duplicate
-        // calls on a single click.
+        // Added on each enable and removed on disable, so a click applies the rate once.
         GetComponent<Button>().onClick.AddListener(ApplyLoadRate);
+    }
+
+    private void OnDisable()
+    {
+        GetComponent<Button>().onClick.RemoveListener(ApplyLoadRate);
     }
 
     private void ApplyLoadRate()

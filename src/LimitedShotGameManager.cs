@@ -94,6 +94,8 @@ public class LimitedShotGameManager : MonoBehaviour
     private float currentPoints;
     public float currentGold;
 
+    private Coroutine fillSliderCoroutine;
+
     /// <summary>
     /// Subscribers get the final point total. If there are none, the round exits through onGameExit
     /// instead.
@@ -131,10 +133,14 @@ public class LimitedShotGameManager : MonoBehaviour
         currentPoints += amount;
         pointText.text = string.Empty + currentPoints;
         // A coroutine cannot start on an inactive object, so the slider fill is skipped while the
-        // object is inactive.
+        // object is inactive. A fill already running is replaced, so the slider fills at its speed.
         if (pointSlider && gameObject.activeInHierarchy)
         {
-            StartCoroutine(FillScoreSliderCo());
+            if (fillSliderCoroutine != null)
+            {
+                StopCoroutine(fillSliderCoroutine);
+            }
+            fillSliderCoroutine = StartCoroutine(FillScoreSliderCo());
         }
     }
 
@@ -182,7 +188,11 @@ public class LimitedShotGameManager : MonoBehaviour
     {
         if (pointSlider && gameObject.activeInHierarchy)
         {
-            StartCoroutine(FillScoreSliderCo());
+            if (fillSliderCoroutine != null)
+            {
+                StopCoroutine(fillSliderCoroutine);
+            }
+            fillSliderCoroutine = StartCoroutine(FillScoreSliderCo());
         }
     }
 

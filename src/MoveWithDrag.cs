@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Subscribes to the drag event. Move currently has no body, and nothing unsubscribes.
+/// Subscribes to the drag event while enabled. Move currently has no body.
 /// </summary>
 public class MoveWithDrag : MonoBehaviour
 {
@@ -10,6 +10,11 @@ public class MoveWithDrag : MonoBehaviour
     void OnEnable()
     {
         TouchInputManager.OnSingleTouchDrag += Move;
+    }
+
+    void OnDisable()
+    {
+        TouchInputManager.OnSingleTouchDrag -= Move;
     }
 
     void Move()

@@ -4,9 +4,12 @@ public class OnUnlockSetLatestSpecies : MonoBehaviour {
     private void OnEnable() {
         UnlockableObject unlockableObject = GetComponent<UnlockableObject>();
 
-        // This subscribes on every enable with no matching unsubscribe, so re-enabling adds
-        // duplicate handlers.
+        // Subscribes on every enable and unsubscribes on disable.
         unlockableObject.OnUnlock += SetSpecies;
+    }
+
+    private void OnDisable() {
+        GetComponent<UnlockableObject>().OnUnlock -= SetSpecies;
     }
 
     public void SetSpecies() {

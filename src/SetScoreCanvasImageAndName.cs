@@ -10,12 +10,12 @@ public class SetScoreCanvasImageAndName : MonoBehaviour{
 	private string nameTextName = "NameText";
 
     void OnEnable(){
-        // Searches inactive children too; when found, its info fills the Image and NameText
-        // children.
+        // Searches inactive children too; when found, its info fills the imageName and
+        // nameTextName children.
         if(GetComponentInChildren<SetShopItemInfo>(true)){
          ShopItemInfo shopItem =  GetComponentInChildren<SetShopItemInfo>(true).shopItemInfo;
-          transform.Find("Image").GetComponent<Image>().sprite = shopItem.Sprite;
-          transform.Find("NameText").GetComponent<Text>().text = shopItem.Name;
+          transform.Find(imageName).GetComponent<Image>().sprite = shopItem.Sprite;
+          transform.Find(nameTextName).GetComponent<Text>().text = shopItem.Name;
         }
     }
 

@@ -9,8 +9,8 @@ public class SetShopItemInfo : MonoBehaviour {
 
     private void OnEnable() {
         shopButton = GetComponent<Button>();
-        // A listener is added on every enable and never removed, so repeated enables stack
-        // duplicate clicks.
+        // A listener is added on every enable and removed on disable, so a click fills the panel
+        // once.
         shopButton.onClick.AddListener(SetShopCanvasInfo);
         shopItem = GetComponent<ShopItem>();
         shopItem.cost = shopItemInfo.Cost;
@@ -18,6 +18,10 @@ public class SetShopItemInfo : MonoBehaviour {
         Text costText = GetComponentInChildren<Text>();
         // The "####" format prints a cost of 0 as an empty string.
         costText.text = shopItemInfo.Cost.ToString("####") + " Coins";
+    }
+
+    private void OnDisable() {
+        shopButton.onClick.RemoveListener(SetShopCanvasInfo);
     }
 
     private void SetShopCanvasInfo() {

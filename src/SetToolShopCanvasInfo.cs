@@ -13,8 +13,12 @@ public class SetToolShopCanvasInfo : MonoBehaviour {
         biomeToolSetter = GetComponentInParent<SetBiomeTool>();
 
         Button shopButton = GetComponent<Button>();
-        // Added on every enable without being removed, so re-enabling adds duplicate listeners.
+        // Added on every enable and removed on disable, so a click fills the panel once.
         shopButton.onClick.AddListener(PopulateCanvas);
+    }
+
+    private void OnDisable() {
+        GetComponent<Button>().onClick.RemoveListener(PopulateCanvas);
     }
 
     void PopulateCanvas() {

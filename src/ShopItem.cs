@@ -24,9 +24,8 @@ public class ShopItem : MonoBehaviour
 	public void Purchase(){
 		   if(CoinManager.Instance.GetBalance() >= cost){
 		      print("COST: " + cost);
-                  // Cost is truncated to int here, so a cost of 9.7 is checked against 9.7 but
-                  // deducts 9.
-                  CoinManager.Instance.AddCoins(-(int)cost);
+                  // Coins are whole, so a cost of 9.7 is checked against 9.7 and deducts 10.
+                  CoinManager.Instance.AddCoins(-Mathf.CeilToInt(cost));
                   onPurchaseUnityEvent.Invoke();
 		 } else {
                   ShopManager.Instance.OnPurchaseFailedUnityEvent.Invoke();

@@ -8,6 +8,11 @@ public class SpawnUnlockablesTutorialCanvas : MonoBehaviour
         GetComponent<Button>().onClick.AddListener(SpawnTutorialCanvas);
     }
 
+    public void OnDisable()
+    {
+        GetComponent<Button>().onClick.RemoveListener(SpawnTutorialCanvas);
+    }
+
     public void SpawnTutorialCanvas()
     {
         if (PlayerPrefs.GetString("HasShownUnlockablesTutorial", "false") == "false")

@@ -44,10 +44,9 @@ public class TargetManager : MonoBehaviour
             ArrowManager arrow = other.gameObject.GetComponentInParent<ArrowManager>();
 
             arrow.DisableImmidiately(transformToParentArrowsTo);
+            // Only an arrow's collision scores and starts the destroy coroutine.
+            ScoreShot(other.collider);
         }
-        // Runs even when the collider has no ArrowManager, so any collision starts the destroy
-        // coroutine.
-        ScoreShot(other.collider);
     }
 
     /// <summary>

@@ -310,23 +310,19 @@ public class UnlockableObject : MonoBehaviour
 
         Initialize();
 
-        // Leaf nodes, the species, record themselves as the planet's latest species when unlocked.
-        if (lowerTierUnlockables.Length == 0) {
+        // Leaf nodes, the species, record themselves as the planet's latest species when unlocked;
+        // the recorder is added on the first enable only.
+        if (lowerTierUnlockables.Length == 0 && !GetComponent<OnUnlockSetLatestSpecies>()) {
             OnUnlockSetLatestSpecies setter = gameObject.AddComponent<OnUnlockSetLatestSpecies>();
             OnUnlock += setter.SetSpecies;
         }
     }
 
     /// <summary>
-    /// Order matters here. timeStampUnlock must be fetched before CreateIdentifier, and the calls
-    /// below need both of them. The HasTimeStamp check at the top runs before the identifier is
-    /// rebuilt, so on the first enable it uses the old or empty Identifier.
+    /// Order matters here. timeStampUnlock and the Identifier are set first, as the saved keys read
+    /// below need the Identifier and the calls below need both of them.
     /// </summary>
     void Initialize() {
-        if (PlayerPrefs.GetString(Identifier + "UnlockTime", string.Empty) != string.Empty) {
-            HasTimeStamp = true;
-        }
-
         if (GetComponent<TimeStampUnlock>()) {
             timeStampUnlock = GetComponent<TimeStampUnlock>();
         }
@@ -334,6 +330,10 @@ public class UnlockableObject : MonoBehaviour
         // The key depends on parent names, so renaming any object in the chain orphans its saved
         // progress.
         CreateIdentifier();
+
+        if (PlayerPrefs.GetString(Identifier + "UnlockTime", string.Empty) != string.Empty) {
+            HasTimeStamp = true;
+        }
 
         if (!IsUnlocked) {
             if (PlayerPrefs.GetString(Identifier + "State", "Locked") == "WaitingToBeUnlocked" || PlayerPrefs.GetString(Identifier + "State", "Locked") == "WaitingToBeMadeAvailable") {

@@ -40,6 +40,11 @@ public class UpdateBiomeInfo : MonoBehaviour
         GetComponentInParent<UnlockableObject>().OnAvailable += SpawnPopulationCanvas;
     }
 
+    private void OnDisable()
+    {
+        GetComponentInParent<UnlockableObject>().OnAvailable -= SpawnPopulationCanvas;
+    }
+
     private void SpawnCleanseCanvas()
     {
         // The cleanse prompt appears only while the parent unlockable has no time stamp.
