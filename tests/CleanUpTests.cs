@@ -61,7 +61,7 @@ public class CleanUpTests
     public void CleanerSweepsAllDebrisInTime()
     {
         Build(59.6f);
-        round.OnRoundFinish += percentage => { };
+        round.OnRoundFinish += percentage => { }; // a listener that stays: the round still reports once
         Assert.NotNull(GameObject.Find("Debris(Clone)"));
         Assert.Equal("0:59", countdown.text);
 

@@ -83,7 +83,7 @@ public class ShotTests
         Assert.Equal("hit", markers[0].sprite.name);
         Assert.Null(Object.FindObjectOfType<RingManager>());
 
-        // Sideways, nothing near where it stops: a miss a second later.
+        // Sideways, nothing near where it stops: a miss a second later, marked once across a long frame.
         Scene.Seconds(1);
         Scene.Swipe(new Vector2(0, -4), new Vector2(2, -4));
         Scene.Seconds(1.5f);
