@@ -112,7 +112,7 @@ public class LimitedShotGameManager : MonoBehaviour
 
         currentShotNumber = 0;
 
-        currentGold = 00;
+        currentGold = 0;
 
         if (pointSlider)
         {
@@ -247,7 +247,7 @@ public class LimitedShotGameManager : MonoBehaviour
     {
         yield return new WaitForSeconds(fillDelay);
 
-        float targetValue = (float)currentPoints / (float)maxPoints;
+        float targetValue = currentPoints / maxPoints;
 
         while (pointSlider.value < targetValue)
         {

@@ -62,7 +62,7 @@ public class Wander : MonoBehaviour
     {
         currentVelocity = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f)).normalized * Random.Range(minMoveSpeed, maxMoveSpeed);
         // Flips by x scale; with startFacingRight, moving left (x = -0.3) gives -1.
-        var xScale = 1 * currentVelocity.x > 0 ? (startFacingRight ? 1 : -1) : (startFacingRight ? -1 : 1);
+        var xScale = currentVelocity.x > 0 ? (startFacingRight ? 1 : -1) : (startFacingRight ? -1 : 1);
         transform.localScale = new Vector2(xScale, transform.localScale.y);
         yield return new WaitForSeconds(Random.Range(minDirectionDuration, maxDirectionDuration));
         directionCo = null;
@@ -71,7 +71,7 @@ public class Wander : MonoBehaviour
     IEnumerator ReturnToCenter()
     {
         var directionToCenter = startPosition - ((Vector2)transform.position);
-        var xScale = 1 * directionToCenter.x > 0 ? (startFacingRight ? 1 : -1) : (startFacingRight ? -1 : 1);
+        var xScale = directionToCenter.x > 0 ? (startFacingRight ? 1 : -1) : (startFacingRight ? -1 : 1);
         transform.localScale = new Vector2(xScale, transform.localScale.y);
         Vector2 currentPosition = transform.position;
         float i = 0;
