@@ -145,9 +145,7 @@ public class RadialContainer : MonoBehaviour
 
 
     private IEnumerator SpinToTarget(Transform targetToFocus, bool isSpinningRight) {
-        //Store the current position and rotation of the transform  
-        Vector2 currentDirection = transform.right;
-        Vector3 startRotation = transform.eulerAngles;
+        //Store the current rotation of the transform
         Quaternion start = transform.rotation;
         Quaternion target = Quaternion.FromToRotation(transform.right, currentFocusedNode.targetDirectionToCenter);
 

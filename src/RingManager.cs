@@ -90,11 +90,9 @@ public class RingManager : MonoBehaviour
 
             CoinManager.Instance.AddCoins(targetHit.CoinValue);
 
-            LimitedShotGameManager current = MiniGameManager.Instance.currentShotMiniGame;
-
             // Gold is added to the game manager registered with MiniGameManager, which may be a
             // different object from the one found in OnEnable.
-            current.currentGold += targetHit.CoinValue;
+            MiniGameManager.Instance.currentShotMiniGame.currentGold += targetHit.CoinValue;
         }
 
         gameManager.FillSlider();

@@ -282,9 +282,7 @@ public class UnlockableObject : MonoBehaviour
         TimeSpan timespan = timeStampUnlock.GetTimeSpanLeft(timeString);
 
         // The whole wait counts: 1h 2m 5s reads as 3725 seconds.
-        int seconds = (int)timespan.TotalSeconds;
-
-        return seconds;
+        return (int)timespan.TotalSeconds;
     }
 
     private void ShowTimeLeft() {
